@@ -6,7 +6,7 @@ using Unity.Mathematics;
 
 var monitor = new DebugValueMonitor();
 var timers  = new ProfilingTimers(monitor);
-var random  = new Random(1);
+var random  = new System.Random(1);
 
 for (int frame = 1; frame <= 3; frame++)
 {
