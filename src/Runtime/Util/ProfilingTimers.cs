@@ -66,8 +66,8 @@ namespace Fennelia.Debugging
             int index         = FetchIndexOrCreate(hash, "ERROR Missing ID");
             TimingData data   = _timingData[index];
             
-            data.runs         = data.runs + 1;
-            data.totalElapsed = data.totalElapsed + elapsedS;
+            data.runs++;
+            data.totalElapsed += elapsedS;
             data.worst        = Math.Max(data.worst, elapsedS);
 
             _timingData[index] = data;
@@ -126,9 +126,8 @@ namespace Fennelia.Debugging
                 double timeWorst = timing.worst * 1000;
 
                 double timeAvg   = timeTotal / timing.runs;
-                int    runs      = timing.runs;
                 
-                _instance._debugValueMonitor.SetValue(timing.id, $"Avg: {timeAvg:0.00}ms, Worst: {timeWorst:0.00}ms, Total: {timeTotal:0}ms, Runs: {runs}", _instance);
+                _instance._debugValueMonitor.SetValue(timing.id, $"Avg: {timeAvg:0.00}ms, Worst: {timeWorst:0.00}ms, Total: {timeTotal:0}ms, Runs: {timing.runs}", _instance);
             }
         }
 
@@ -149,7 +148,7 @@ namespace Fennelia.Debugging
                 index = _timingIdHashes.Count;
                 _timingIdHashes.Add(hash);
                 _toDraw.Add(false);
-                _timingData.Add(new TimingData { id = id, runs = 0, totalElapsed = 0f, worst = 0f});
+                _timingData.Add(new TimingData { id = id, runs = 0, totalElapsed = 0, worst = 0});
             }
 
             return index;
